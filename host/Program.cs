@@ -85,14 +85,16 @@ public class Host
     {
         var target = Active.FirstOrDefault(o => o.name == name && Clickable(o));
         if (target == null) return "no active button " + name + "\n";
-        var button = target.GetComponent<Button>();
-        if (button != null) button.onClick.Invoke();
-        else
-            foreach (var handler in target.GetComponents<IPointerClickHandler>())
-                handler.OnPointerClick(new PointerEventData(EventSystem.current));
         Input.mouseDown = true;
         EventSystem.pointerOverUI = true;
-        Engine.Frame();
+        Engine.Frame(() =>
+        {
+            var button = target.GetComponent<Button>();
+            if (button != null) button.onClick.Invoke();
+            else
+                foreach (var handler in target.GetComponents<IPointerClickHandler>())
+                    handler.OnPointerClick(new PointerEventData(EventSystem.current));
+        });
         return "";
     }
 

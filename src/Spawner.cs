@@ -23,6 +23,8 @@ public class Spawner : MonoBehaviour
     private void OnDisable() 
     {
         Player.OnPlayerDead -= StopSpawning;
+        // Leaving the scene mid-wave ends the coroutine too, so the flag is cleared here as well.
+        IsSpawning = false;
     }
 
     public void SpawnWave(WaveInfo wave)
@@ -32,8 +34,10 @@ public class Spawner : MonoBehaviour
 
     public void StopSpawning()
     {
-        // Stopping the coroutine this way leaves IsSpawning true and raises no OnWaveSpawned.
+        // Stopping the coroutine this way raises no OnWaveSpawned; the flag is cleared so a later
+        // wave can start.
         StopAllCoroutines();
+        IsSpawning = false;
     }
     private IEnumerator SpawningWave(WaveInfo wave)
     {
