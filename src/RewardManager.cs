@@ -42,6 +42,12 @@ public class RewardManager : MonoBehaviour
         GetAvaiableRewards();
     }
 
+    // Quitting saves the taken flags too, as returning to the enter scene does.
+    private void OnApplicationQuit()
+    {
+        OnMainSceneReturned();
+    }
+
     private void OnMainSceneReturned()
     {
         foreach(RewardData data in _allRewards)

@@ -53,6 +53,12 @@ public class SpellManager : MonoBehaviour
         CastSpell();
     }
 
+    // Quitting saves the taken flags too, as returning to the enter scene does.
+    private void OnApplicationQuit()
+    {
+        OnMainSceneReturned();
+    }
+
     private void OnMainSceneReturned()
     {
         foreach(Spell spell in _allSpells)
