@@ -36,7 +36,7 @@ public class ProgressTests
     public void RewardsAreOfferedUntilAllAreTakenAndNeverTwice()
     {
         var play = Play.NewGame();
-        play.Do("key S");
+        while (play.Card("金币") == null) play.Do("key S");
         play.Do("click " + play.Card("金币"));
         Assert.Equal(("金币： 500.00", null), (play.Text("GoldText"), play.Text("Reward1Text")));
         var taken = new List<string> { "增加500.00金币" };
