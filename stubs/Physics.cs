@@ -52,7 +52,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point;
-        public Collider collider;
     }
 
     public static class LayerMask
@@ -147,7 +146,7 @@ namespace UnityEngine
                 if (near <= far && near < best)
                 {
                     best = near;
-                    hit = new RaycastHit { point = ray.origin + ray.direction * near, collider = c };
+                    hit = new RaycastHit { point = ray.origin + ray.direction * near };
                 }
             }
             return best < float.MaxValue;
