@@ -91,12 +91,13 @@ namespace UnityEngine
                     body.transform.position += body.velocity * dt;
                 }
                 var colliders = Active();
+                var bodied = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
                 var touching = new HashSet<(Collider, Collider)>();
                 for (int i = 0; i < colliders.Count; i++)
                     for (int j = i + 1; j < colliders.Count; j++)
                     {
                         Collider a = colliders[i], b = colliders[j];
-                        if (a.gameObject == b.gameObject || (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null)) continue;
+                        if (a.gameObject == b.gameObject || !(bodied[i] || bodied[j])) continue;
                         if (Overlap(a, b)) touching.Add((a, b));
                     }
                 foreach (var (a, b) in touching.Where(p => !_touching.Contains(p)).ToList())
