@@ -37,6 +37,11 @@ public class Enemy : MonoBehaviour, IDamageAble
     {
         // Subscribed only while enabled, so only active enemies react to the player's death.
         Player.OnPlayerDead += StayIdle;
+        // A reused enemy gets no second Start, and its coroutines ended when it went back to the
+        // pool, so the chase starts again here.
+        _isStuned = false;
+        _state = EnemyState.Idling;
+        StartCoroutine(Moving());
     }
 
     private void OnDisable()
@@ -72,7 +77,8 @@ public class Enemy : MonoBehaviour, IDamageAble
 
     private void OnCollisionEnter(Collision other)
     {
-        if (other.gameObject.CompareTag("Player"))
+        // One attack at a time: touching the player again while attacking starts no second one.
+        if (other.gameObject.CompareTag("Player") && _state != EnemyState.Attacking)
         {
             var player = other.gameObject.GetComponent<IDamageAble>();
             StartCoroutine(Attacking(player));
@@ -102,6 +108,7 @@ public class Enemy : MonoBehaviour, IDamageAble
 
     public void StayIdle()
     {
+        ResetStat();
         _rb.velocity = Vector3.zero;
         CubePool.ReturnCube(this);
     }
@@ -152,9 +159,9 @@ public class Enemy : MonoBehaviour, IDamageAble
         Vector3 startPos = transform.position;
         Vector3 direction = (startPos - pushPos).normalized;
         _rb.AddForce(direction * 100, ForceMode.Impulse);
-        // Waits until the impulse has carried the enemy pushDistance from its start before chasing
-        // again.
-        yield return new WaitUntil(() => Vector3.Distance(startPos, transform.position) >= pushDistance);
+        // Waits until the impulse has carried the enemy pushDistance from its start, or the enemy has
+        // come to rest short of it, before chasing again.
+        yield return new WaitUntil(() => Vector3.Distance(startPos, transform.position) >= pushDistance || _rb.IsSleeping());
         StartCoroutine(Moving());
     }
 

@@ -20,19 +20,18 @@ public abstract class RewardData : ScriptableObject
     {
         if(IsSelected)
         {
-            // The key uses GetHashCode, so the saved state holds only while each asset keeps the
-            // same hash across sessions.
-            PlayerPrefs.SetInt("IsUnlocked"+this.GetHashCode(), 1);
+            // The key uses the asset name, which stays the same across sessions.
+            PlayerPrefs.SetInt("IsUnlocked"+name, 1);
         }
         else
         {
-            PlayerPrefs.SetInt("IsUnlocked"+this.GetHashCode(), 0);
+            PlayerPrefs.SetInt("IsUnlocked"+name, 0);
         }
     }
 
     public void Load()
     {
-        int status = PlayerPrefs.GetInt("IsUnlocked"+this.GetHashCode());
+        int status = PlayerPrefs.GetInt("IsUnlocked"+name);
         if (status == 1)
         {
             IsSelected = true;

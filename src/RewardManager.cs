@@ -42,6 +42,11 @@ public class RewardManager : MonoBehaviour
         GetAvaiableRewards();
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnMainReturned -= OnMainSceneReturned;
+    }
+
     // Quitting saves the taken flags too, as returning to the enter scene does.
     private void OnApplicationQuit()
     {

@@ -22,6 +22,8 @@ public class Shooter : MonoBehaviour
     public void StopShooting()
     {
         _isShooting = false;
+        // Ends the loop now, so a start within its wait cannot leave a second loop running.
+        StopAllCoroutines();
     }
     private IEnumerator Shooting()
     {

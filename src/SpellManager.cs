@@ -53,6 +53,11 @@ public class SpellManager : MonoBehaviour
         CastSpell();
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnMainReturned -= OnMainSceneReturned;
+    }
+
     // Quitting saves the taken flags too, as returning to the enter scene does.
     private void OnApplicationQuit()
     {

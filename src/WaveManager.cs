@@ -145,6 +145,11 @@ public class WaveManager : MonoBehaviour
         Spawner.OnWaveSpawned -= FinishedWaveIncrease;    
     }
 
+    private void OnDestroy()
+    {
+        GameManager.OnMainReturned -= OnMainSceneReturned;
+    }
+
     private void Update()
     {
         if(ThisWave!=null)

@@ -17,6 +17,9 @@ namespace UnityEngine
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
             _pending += mode == ForceMode.Impulse ? force / mass : force / mass * Engine.FrameTime;
+
+        /// <summary>At rest: no velocity and no force waiting for the next step.</summary>
+        public bool IsSleeping() => velocity.Equals(Vector3.zero) && _pending.Equals(Vector3.zero);
     }
 
     public class Collider : Component

@@ -43,6 +43,20 @@ public class CombatTests
     }
 
     [Fact]
+    public void ShootingThatStopsAndStartsWithinItsIntervalKeepsOneRate()
+    {
+        var play = Play.NewGame();
+        play.Do("click StartWave", "wait 0.5");
+        var enemy = Enemies().Single();
+        enemy.GetComponent<Enemy>().Health = 100;
+        enemy.SetActive(false);
+        play.Do("wait 0.1");
+        enemy.SetActive(true);
+        play.Do("wait 3.5");
+        Assert.Equal(96f, enemy.GetComponent<Enemy>().Health);
+    }
+
+    [Fact]
     public void ACritMultipliesTheDamageAndShowsLarger()
     {
         var play = Play.NewGame();
@@ -92,6 +106,38 @@ public class CombatTests
         Assert.Empty(Enemies());
         play.Do("click LoseBack", "click NewGame", "click Confirm", "wait 0.1", "click StartWave");
         Assert.Single(Enemies());
+    }
+
+    [Fact]
+    public void AnEnemyTouchingThePlayerAgainWhileAttackingKeepsOneAttack()
+    {
+        var play = Play.NewGame();
+        play.Do("click StartWave");
+        var enemy = Enemies().Single();
+        for (int i = 0; i < 2; i++)
+        {
+            enemy.transform.position = new Vector3(0, 0.5f, 1.5f);
+            play.Do("wait 0.4");
+        }
+        Assert.Equal(19f, Player.Ins.Stats.Health);
+    }
+
+    [Fact]
+    public void AnEnemyPooledMidAttackByThePlayersDeathComesBackWholeAndChases()
+    {
+        var play = Play.NewGame();
+        play.Do("click StartWave");
+        var enemy = Enemies().Single();
+        enemy.transform.position = new Vector3(0, 0.5f, 1.5f);
+        play.Do("wait 0.4");
+        enemy.GetComponent<Enemy>().TakeDamage(3);
+        Player.Ins.TakeDamage(100);
+        play.Do("click StartWave");
+        Assert.Same(enemy, Enemies().Single());
+        var start = enemy.transform.position;
+        play.Do("wait 0.5");
+        Assert.Equal(8f, enemy.GetComponent<Enemy>().Health);
+        Assert.True(enemy.transform.position.magnitude < start.magnitude - 0.5f);
     }
 
     [Fact]
