@@ -37,8 +37,8 @@ public class Enemy : MonoBehaviour, IDamageAble
     {
         // Subscribed only while enabled, so only active enemies react to the player's death.
         Player.OnPlayerDead += StayIdle;
-        // A reused enemy gets no second Start, and its coroutines ended when it went back to the
-        // pool, so the chase starts again here.
+        // Each activation, the first and every reuse from the pool, starts the chase afresh: a reused
+        // enemy gets no second Start, and its coroutines ended when it went back to the pool.
         _isStuned = false;
         _state = EnemyState.Idling;
         StartCoroutine(Moving());
@@ -51,11 +51,9 @@ public class Enemy : MonoBehaviour, IDamageAble
 
     private void Start()
     {
-        _state = EnemyState.Idling;
         // Start runs once per instance, so the target stays where the player stood on first
         // activation, even after reuse from the pool.
         _playerPos = Player.Ins.transform.position;
-        StartCoroutine(Moving());
         // The backup holds the first Health value. ResetStat restores it before each return to the
         // pool.
         SaveStat();

@@ -72,8 +72,8 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
 
-        static List<Collider> Active() =>
-            Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o._components.OfType<Collider>()).ToList();
+        static List<T> Active<T>() where T : Component =>
+            Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o._components.OfType<T>()).ToList();
 
         static bool Overlap(Collider a, Collider b)
         {
@@ -87,13 +87,13 @@ namespace UnityEngine
             for (; seconds > 1e-6f; seconds -= Engine.FrameTime)
             {
                 float dt = Math.Min(Engine.FrameTime, seconds);
-                foreach (var body in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o._components.OfType<Rigidbody>()).ToList())
+                foreach (var body in Active<Rigidbody>())
                 {
                     body.velocity += body._pending;
                     body._pending = Vector3.zero;
                     body.transform.position += body.velocity * dt;
                 }
-                var colliders = Active();
+                var colliders = Active<Collider>();
                 var bodied = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
                 var touching = new HashSet<(Collider, Collider)>();
                 for (int i = 0; i < colliders.Count; i++)
@@ -120,7 +120,7 @@ namespace UnityEngine
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0) =>
-            Active().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0).Where(c =>
+            Active<Collider>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0).Where(c =>
             {
                 var closest = new Vector3(Mathf.Clamp(position.x, c.Min.x, c.Max.x), Mathf.Clamp(position.y, c.Min.y, c.Max.y),
                     Mathf.Clamp(position.z, c.Min.z, c.Max.z));
@@ -132,7 +132,7 @@ namespace UnityEngine
         {
             hit = default;
             float best = float.MaxValue;
-            foreach (var c in Active())
+            foreach (var c in Active<Collider>())
             {
                 float near = 0, far = float.MaxValue;
                 for (int axis = 0; axis < 3; axis++)
