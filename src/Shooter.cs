@@ -46,7 +46,6 @@ public class Shooter : MonoBehaviour
         bullet.transform.rotation = Quaternion.identity;
         bullet.SetActive(true);
         
-        // temporary 
         bullet.GetComponent<Rigidbody>().AddForce(transform.forward*1000f);
 
         // crit check

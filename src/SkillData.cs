@@ -96,7 +96,7 @@ public class SkillData : ScriptableObject
         // Gold is charged at the current Cost before the count rises and the price is recomputed.
         if(GameManager.Instance.SpendGold(Cost))
         {
-            AudioSource.PlayClipAtPoint(ActionClip, new Vector3(0,0,0), 2);
+            AudioSource.PlayClipAtPoint(ActionClip, Vector3.zero, 2);
             UpgradedTimes ++;
             CostChange();
             PlayerStatManager.Ins.ChangeStat(ChangeType, ChangeValue);

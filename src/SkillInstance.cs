@@ -9,7 +9,7 @@ public class SkillInstance : MonoBehaviour
     public Text Description;
     public Text Cost;
     public Button Apply;
-    //only store the data trterieve from the SO
+    //only store the data retrieved from the SO
     public SkillData Data;
 
     private void Awake() 
