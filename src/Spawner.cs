@@ -73,20 +73,20 @@ public class Spawner : MonoBehaviour
         float RandX;
         float RandZ;
         float y = enemy.transform.position.y;
-        float Xpos = Random.Range(15f,20f);
-        float Xneg = Random.Range(-20f,-15f);
-        float Xpos_neg = Random.Range(-20f,20f);
+        float EdgePos = Random.Range(15f,20f);
+        float EdgeNeg = Random.Range(-20f,-15f);
+        float Across = Random.Range(-20f,20f);
 
         // Half the time x is random across the square and z sits in a band, otherwise the reverse.
         if(Random.Range(-1f,1f)>=0)
         {
-            RandX = Xpos_neg;
-            RandZ = (Random.Range(-1f, 1f)>=0 ? Xpos : Xneg);
+            RandX = Across;
+            RandZ = (Random.Range(-1f, 1f)>=0 ? EdgePos : EdgeNeg);
         }
         else
         {
-            RandX = (Random.Range(-1f, 1f)>=0 ? Xpos : Xneg);
-            RandZ = Xpos_neg;
+            RandX = (Random.Range(-1f, 1f)>=0 ? EdgePos : EdgeNeg);
+            RandZ = Across;
         }
 
 

@@ -58,7 +58,7 @@ public class SpellManager : MonoBehaviour
         GameManager.OnMainReturned -= OnMainSceneReturned;
     }
 
-    // Quitting saves the taken flags too, as returning to the enter scene does.
+    // Quitting saves the unlock flags too, as returning to the enter scene does.
     private void OnApplicationQuit()
     {
         OnMainSceneReturned();
@@ -76,12 +76,12 @@ public class SpellManager : MonoBehaviour
         if(Input.GetMouseButtonDown(0))
         {
             // detect whether the mouse position is on the button or not
-            EventSystem myE = EventSystem.current;
+            EventSystem eventSystem = EventSystem.current;
             // With a touch active, its finger id is checked for UI; -1 means the mouse.
             int pointerId = Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1;
             RaycastHit hit;
             // Clicks over UI are ignored, so pressing a spell slot does not also cast.
-            if(!myE.IsPointerOverGameObject(pointerId)&&Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
+            if(!eventSystem.IsPointerOverGameObject(pointerId)&&Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit))
             {
                 // Mana is spent only when a spell is selected; a failed spend or no spell plays
                 // the ground sound instead.
