@@ -98,13 +98,12 @@ public class WaveInfo
     }
 }
 
-// Handle the game progress
+/// <summary>
+/// Handles the game progress: tracks wave count and completed waves, and hands out a reward every
+/// NumberOfWavesForReward waves.
+/// </summary>
 public class WaveManager : MonoBehaviour
 {
-    /// <summary>
-    /// Tracks wave count and completed waves, and hands out a reward every NumberOfWavesForReward
-    /// waves.
-    /// </summary>
     public static WaveManager Ins;
     public Text WaveText;
     public AudioClip StartSound;
